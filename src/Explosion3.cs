@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class Explosion3 : MonoBehaviour
+{
+	public float TimeToWaitToDestroy = 5.0f;
+	private string FxName; // name of instanced prefab
+	private GameObject GO;
+	
+	/// <summary>
+	/// This runs in Awake so the name and light lookup are ready before the first Update.
+	/// </summary>
+	public void Awake()
+	{
+		gameObject.name = "FxExplo" + Time.frameCount;
+		FxName = gameObject.name;
+		GO = GameObject.Find(FxName + "/ExploLight");
+	}
+	
+	public void Update()
+	{
+		// If there is no ExploLight child, only the timed removal happens.
+		if (GO != null && GO.light != null)
+		{
+			GO.light.range -= 6.5F*Time.deltaTime;
+		}		
+		// The delay comes from the public field, 5 seconds unless set in the Inspector.
+		Destroy(gameObject, TimeToWaitToDestroy);
+	}
+}
