@@ -14,6 +14,11 @@ public class ActivateMovingObjects : MonoBehaviour {
 
 	private bool alreadyActivated = false;
 	
+	void Start () {
+		// The sinking starts from where the object stands.
+		originalPosition = transform.position;
+	}
+	
 	// Update is called once per frame
 	void Update () 
 	{

@@ -7,7 +7,10 @@ public enum SettingsKeyEnum : int
 	SoundEffectsEnabled,
 	EnableExtraGraphics,
 	HelpFindingHiddenObjects,
-	PlayerUniqueID
+	PlayerUniqueID,
+	EnableAntiAliasing,
+	IsConnectedToFacebook,
+	CurrentFacebookUserName
 }
 
 public enum GameVersion : int {AdVersion, FullVersion};
