@@ -229,7 +229,13 @@ namespace UnityEngine
 			GUI.BeginFrame();
 			foreach (MonoBehaviour b in LiveBehaviours())
 				Call(b, "OnGUI", null);
-			GUI.EndFrame();
+			foreach (GameObject go in AllObjects())
+			{
+				GUITexture t = go.GetComponent<GUITexture>();
+				if (t == null || !t.enabled || !go.activeInHierarchy) continue;
+				Rect r = t.GetScreenRect();
+				ScreenList.Add("guitexture " + go.name + " " + new Rect(r.x, Screen.height - r.y - r.height, r.width, r.height) + " alpha " + t.color.a.ToString("0.##"));
+			}
 
 			foreach (KeyValuePair<Object, float> timed in new List<KeyValuePair<Object, float>>(timedDestroy))
 				if (timed.Value <= Time.time) { timedDestroy.Remove(timed.Key); pendingDestroy.Add(timed.Key); }
@@ -366,7 +372,7 @@ namespace UnityEngine
 				Type t = f.FieldType;
 				if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t == typeof(string)) f.SetValue(c, "");
-				else if (t == typeof(GUIStyle) || (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t)))
+				else if (t == typeof(GUIStyle) || (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)))
 					f.SetValue(c, Activator.CreateInstance(t));
 			}
 		}

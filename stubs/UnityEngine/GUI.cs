@@ -41,7 +41,6 @@ namespace UnityEngine
 			controlId = 0;
 			if (Input.mouseDown) focused = -1;
 		}
-		internal static void EndFrame() { }
 
 		internal static void Add(string kind, string what, Rect rect)
 		{
@@ -56,7 +55,7 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
 		{
-			Add("texture", image != null ? image.name : "(none)", position);
+			Add("texture", image == null ? "(none)" : image.name == "" ? "(unnamed)" : image.name, position);
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style)
