@@ -229,10 +229,11 @@ public static class Scenes
 	private static T Add<T>(GameObject go) where T : Component
 	{
 		T component = go.AddComponent<T>();
-		foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-			if ((field.FieldType == typeof(Texture) || field.FieldType == typeof(AudioClip) || field.FieldType == typeof(AnimationClip))
-				&& ReferenceEquals(field.GetValue(component), null))
-				field.SetValue(component, Placeholder(field.FieldType, field.Name));
+		if (component is MonoBehaviour)
+			foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				if ((field.FieldType == typeof(Texture) || field.FieldType == typeof(AudioClip) || field.FieldType == typeof(AnimationClip))
+					&& ReferenceEquals(field.GetValue(component), null))
+					field.SetValue(component, Placeholder(field.FieldType, field.Name));
 		return component;
 	}
 

@@ -231,6 +231,9 @@ namespace UnityEngine
 				Call(b, "OnGUI", null);
 			foreach (GameObject go in AllObjects())
 			{
+				Renderer renderer = go.GetComponent<Renderer>();
+				if (renderer != null && renderer.enabled && renderer.material != null && go.activeInHierarchy)
+					ScreenList.Add("renderer " + go.name + " material " + renderer.material.name);
 				GUITexture t = go.GetComponent<GUITexture>();
 				if (t == null || !t.enabled || !go.activeInHierarchy) continue;
 				Rect r = t.GetScreenRect();
@@ -388,7 +391,7 @@ namespace UnityEngine
 		private static void Kill(Object obj)
 		{
 			GameObject go = obj as GameObject;
-			if (go == null)
+			if (ReferenceEquals(go, null))
 			{
 				Component c = (Component)obj;
 				c.destroyed = true;
