@@ -7,7 +7,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox, SolidColor }
+	public enum CameraClearFlags { SolidColor }
 
 	public class Camera : Behaviour
 	{
@@ -42,7 +42,7 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, CollidedBelow = 4 }
+	public enum CollisionFlags { None = 0, CollidedBelow = 4 }
 
 	/// <summary>Moves over a flat floor at y = 0 and says CollidedBelow while it stands on it.</summary>
 	public class CharacterController : Collider
@@ -93,7 +93,6 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		public string name;
 		public float speed = 1f;
 		public float length;
 	}
@@ -107,7 +106,7 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			states[newName] = new AnimationState { name = newName, length = clip.length };
+			states[newName] = new AnimationState { length = clip.length };
 			if (this.clip == null) this.clip = clip;
 		}
 		public AnimationState this[string name] { get { AnimationState s; return states.TryGetValue(name, out s) ? s : null; } }
@@ -130,16 +129,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		public bool isPlaying { get; private set; }
 
 		public void Play()
 		{
-			isPlaying = true;
 			Console.WriteLine("[sound] " + name + " plays " + (clip != null ? clip.name : "nothing"));
 		}
 		public void Stop()
 		{
-			isPlaying = false;
 			Console.WriteLine("[sound] " + name + " stops");
 		}
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)

@@ -32,7 +32,7 @@ namespace UnityEngine
 		public TouchPhase phase { get; internal set; }
 	}
 
-	public enum KeyCode { None, Escape, Q, LeftShift, RightShift, Joystick1Button7 }
+	public enum KeyCode { Escape, Q, LeftShift, RightShift, Joystick1Button7 }
 
 	public static class Input
 	{
