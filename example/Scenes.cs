@@ -134,21 +134,20 @@ public static class Scenes
 
 		for (int i = 1; i <= 3; i++)
 		{
-			GameObject key = Obj("Key" + i, i * 4, 0, 15);
-			Add<BoxCollider>(key);
+			GameObject key = Volume("Key" + i, i * 4, 0, 15);
 			Add<UniqueID>(key);
 			Obj("PathHelper", parent: key, tag: "PathFinderHelper");
 		}
-		Add<BoxCollider>(Obj("Respawn", 0, -5, 0, tag: "Respawn"));
-		Add<BoxCollider>(Obj("Floor", tag: "Floor"));
+		Volume("Respawn", 0, -5, 0, "Respawn");
+		Volume("Floor", 0, 0, 0, "Floor");
 
 		// One of each trap and effect.
-		ActivateMovingObjects sinking = Add<ActivateMovingObjects>(Obj("SinkingFloor", 5, 2, 3));
+		ActivateMovingObjects sinking = Add<ActivateMovingObjects>(Volume("SinkingFloor", 5, 2, 3));
 		sinking.objectsToAnimate = new Transform[] { Animated("SinkingPillar", "rise") };
 
 		GameObject launcher = Obj("Launcher", -5, 3, 8);
 		Add<FireRigidBodies>(launcher).RigidBodyPrefab = boulder;
-		ActivateMovingObjectsAndRBLaunchers pushed = Add<ActivateMovingObjectsAndRBLaunchers>(Obj("PushPlatform", -5, 0, 5));
+		ActivateMovingObjectsAndRBLaunchers pushed = Add<ActivateMovingObjectsAndRBLaunchers>(Volume("PushPlatform", -5, 0, 5));
 		pushed.objectsToAnimate = new Transform[] { Animated("PushGate", "open") };
 		pushed.RigidBodyLaunchersToActivate = new Transform[] { launcher.transform };
 
@@ -159,11 +158,9 @@ public static class Scenes
 		push.parentObjectsToAddRigidBody = new Transform[] { rubble.transform };
 		push.normalObjectsToAddRigidBody = new Transform[] { Obj("Crate", 9, 0, 10).transform };
 
-		GameObject platform = Obj("FallingPlatform", 0, 2, 12);
-		Add<BoxCollider>(platform);
-		Add<FallDownDelayed>(platform);
+		Add<FallDownDelayed>(Volume("FallingPlatform", 0, 2, 12));
 
-		Scene14FXActivatorTrigger effects = Add<Scene14FXActivatorTrigger>(Obj("Scene14FX", -8, 0, 0));
+		Scene14FXActivatorTrigger effects = Add<Scene14FXActivatorTrigger>(Volume("Scene14FX", -8, 0, 0));
 		effects.ParticlesToActivate = new Transform[] { Obj("Sparks", -8, 1, 0).transform };
 		GameObject debris = Obj("Debris", -8, 4, 0);
 		Add<Rigidbody>(debris);
@@ -171,7 +168,7 @@ public static class Scenes
 		effects.AnimationsToActivate = new Transform[] { Animated("Windmill", "spin") };
 		effects.AnimationNamesToStartStop = new string[] { "spin" };
 
-		GameStartingController start = Add<GameStartingController>(Obj("StartDoors", 0, 0, -2));
+		GameStartingController start = Add<GameStartingController>(Volume("StartDoors", 0, 0, -2));
 		start.DoorLeftToAnimate = Animated("StartDoorLeft", "open");
 		start.DoorRightToAnimate = Animated("StartDoorRight", "open");
 
@@ -194,6 +191,14 @@ public static class Scenes
 		if (parent != null) go.transform.parent = parent.transform;
 		go.transform.position = new Vector3(x, y, z);
 		if (tag != null) go.tag = tag;
+		return go;
+	}
+
+	/// <summary>An object with a BoxCollider, which the player meets.</summary>
+	private static GameObject Volume(string name, float x, float y, float z, string tag = null)
+	{
+		GameObject go = Obj(name, x, y, z, tag);
+		Add<BoxCollider>(go);
 		return go;
 	}
 

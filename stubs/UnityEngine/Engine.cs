@@ -217,8 +217,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 
 			List<MonoBehaviour> behaviours = LiveBehaviours();
-			foreach (MonoBehaviour b in behaviours)
-				if (Live(b) && !b.started) { b.started = true; Call(b, "Start", null); }
+			StartNew(behaviours);
 			foreach (MonoBehaviour b in behaviours)
 				if (Live(b)) Call(b, "Update", null);
 			foreach (MonoBehaviour b in LiveBehaviours(false))
@@ -255,6 +254,12 @@ namespace UnityEngine
 			Input.touchList = still;
 		}
 
+		private static void StartNew(List<MonoBehaviour> behaviours)
+		{
+			foreach (MonoBehaviour b in behaviours)
+				if (Live(b) && !b.started) { b.started = true; Call(b, "Start", null); }
+		}
+
 		// ---- input, given before the frame it counts in; points are from the top left, as the screen list prints them
 
 		public static void PressKey(KeyCode key) { Input.keysDown.Add(key); Input.keysHeld.Add(key); releaseAfterFrame.Add(key); }
@@ -277,10 +282,11 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Objects a and b meet: message (OnTriggerEnter, OnTriggerStay, OnTriggerExit) goes to the scripts of
-		/// each with the other's collider.
+		/// each with the other's collider, after the Start of scripts that have not started, as physics does.
 		/// </summary>
 		public static void Meet(string message, GameObject a, GameObject b)
 		{
+			StartNew(LiveBehaviours());
 			a.SendMessage(message, b.GetComponent(typeof(Collider)), SendMessageOptions.DontRequireReceiver);
 			b.SendMessage(message, a.GetComponent(typeof(Collider)), SendMessageOptions.DontRequireReceiver);
 		}
@@ -288,6 +294,7 @@ namespace UnityEngine
 		/// <summary>Objects a and b collide: OnCollisionEnter goes to each with a contact on the other.</summary>
 		public static void Collide(GameObject a, GameObject b)
 		{
+			StartNew(LiveBehaviours());
 			a.SendMessage("OnCollisionEnter", new Collision(b), SendMessageOptions.DontRequireReceiver);
 			b.SendMessage("OnCollisionEnter", new Collision(a), SendMessageOptions.DontRequireReceiver);
 		}
