@@ -31,13 +31,6 @@ public class RankServer
 		return server;
 	}
 
-	public static void Main(string[] args)
-	{
-		RankServer server = Start(args.Length > 0 ? int.Parse(args[0]) : 0);
-		Console.WriteLine("Rank server on port " + server.Port);
-		Thread.Sleep(Timeout.Infinite);
-	}
-
 	private void Serve()
 	{
 		while (listener.IsListening)

@@ -130,7 +130,6 @@ namespace UnityEngine
 			foreach (Transform child in transform) child.gameObject.CollectInChildren(type, found);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool received = false;
