@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CameraFade : MonoBehaviour {
 	
-	public float fadeTime = 1.0f;
+	public float fadeTime = 3.0f;
 	
 	private Texture2D blackTexture;
 	private bool isFading = false;

@@ -98,8 +98,7 @@ public class MainMenuGUI : MonoBehaviour {
 		
 		// settings button		
 		buttonSettingsDefaultRect= new Rect((Screen.width-buttonSettingsNW)-SettingsButtonPaddingRight, (Screen.height-buttonSettingsNW)-SettingsButtonPaddingBottom, buttonSettingsNW, buttonSettingsNW);
-        // The how-to button mirrors the settings button into the bottom-left corner and is drawn
-        // but never hit-tested.
+        // The how-to button mirrors the settings button into the bottom-left corner.
         buttonHowToDefaultRect = new Rect(SettingsButtonPaddingRight, (Screen.height - buttonSettingsNW) - SettingsButtonPaddingBottom, buttonSettingsNW, buttonSettingsNW);
      
 		// The movie button sits straight above the settings button, one button height higher.
@@ -185,6 +184,9 @@ public class MainMenuGUI : MonoBehaviour {
 				
 				clickMovie();
 				
+			} else if (buttonHowToDefaultRect.Contains(mousePos)) {
+				
+				clickHowTo();
 			}            
 		}
 		
@@ -220,6 +222,9 @@ public class MainMenuGUI : MonoBehaviour {
 						} else if (buttonMovieDefaultRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y))) {
 							clickMovie();
 							return;
+						} else if (buttonHowToDefaultRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y))) {
+							clickHowTo();
+							return;
 						}
 						
 						// A release that misses every button clears the finger, so that finger's
@@ -252,6 +257,13 @@ public class MainMenuGUI : MonoBehaviour {
 	private void clickSettings() {
 		if(loadLevelClicked == false) {
 			Application.LoadLevel("settings");	
+			loadLevelClicked = true;
+		}		
+	}
+	
+	private void clickHowTo() {
+		if(loadLevelClicked == false) {
+			Application.LoadLevel("how_to_play");	
 			loadLevelClicked = true;
 		}		
 	}

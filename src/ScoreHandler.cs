@@ -42,9 +42,9 @@ public class ScoreHandler {
 		case "01_01":
 			return "01-01";
 		case "01_02":
-			return "01- 02";
+			return "01-02";
 		case "01_03":
-			return "01- 03";
+			return "01-03";
 		case "01_04":
 			return "01-04";
 		case "01_05":

@@ -105,7 +105,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void TimeUpThenRestartThenDeathFadesToBlackAndReloads()
+	public void TimeUpThenRestartThenDeathFadesToBlackAndReloadsUnlessMainMenuIsClicked()
 	{
 		Load("01_01");
 		Wait(180.1f);
@@ -120,8 +120,14 @@ public class LevelTests : GameTest
 		Wait(1.2f);
 		Assert.True(Shows("texture diedTextTexture"));
 		Assert.True(Shows("texture ButtonMenu (20, 190"));
-		Wait(1.1f);
+		Wait(2.9f);
 		Assert.Equal(3, Regex.Matches(Printed, "\\[scene\\] 01_01").Count);
+
+		Frames(1);
+		Trigger("Respawn", "Era");
+		Wait(2.1f);
+		Click(50, 220);
+		Assert.Equal("menu_level_selector", Scene);
 	}
 
 	[Fact]

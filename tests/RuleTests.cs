@@ -9,7 +9,7 @@ public class RuleTests : GameTest
 		Assert.Equal(75000, ScoreHandler.CalculateScore(120, 30));
 		Assert.Equal(-25000, ScoreHandler.CalculateScore(120, 150));
 		Assert.Equal("01-01", ScoreHandler.GetFixedLevelName("01_01"));
-		Assert.Equal("01- 02", ScoreHandler.GetFixedLevelName("01_02"));
+		Assert.Equal("01-02", ScoreHandler.GetFixedLevelName("01_02"));
 		Assert.Equal("", ScoreHandler.GetFixedLevelName("02_01"));
 	}
 

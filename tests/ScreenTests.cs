@@ -29,6 +29,11 @@ public class ScreenTests : GameTest
 
 		Load("menu_main");
 		Frames(1);
+		Click(70, 720);
+		Assert.Equal("how_to_play", Scene);
+
+		Load("menu_main");
+		Frames(1);
 		Click(640, 560);
 		Assert.True(EngineHost.QuitRequested);
 	}
