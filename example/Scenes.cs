@@ -34,9 +34,10 @@ public static class Scenes
 			case "menu_level_selector":
 				Add<LevelSelectorCameraGUI>(camera);
 				Add<ModalWindow>(camera);
+				// Five columns by three rows in front of the camera, 01_01 at the top left.
 				for (int level = 1; level <= 15; level++)
 				{
-					GameObject cube = Obj(string.Format("Menu_Cube_01_{0:00}", level), level * 2, 0, 10);
+					GameObject cube = Volume(string.Format("Menu_Cube_01_{0:00}", level), (level - 1) % 5 * 3 - 6, 3 - (level - 1) / 5 * 3, 10);
 					Add<Renderer>(cube);
 					Add<LevelSelectorMenuItemBehaviour>(cube);
 				}

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Level picker overlay: draws the title and a return button, and goes back to the main menu on the
-/// back key, a tap or a click on that button.
+/// back key, a tap or a click on that button. A tap or a click on an open level cube loads that level
+/// through the launcher.
 /// </summary>
 public class LevelSelectorCameraGUI : MonoBehaviour {
 
@@ -67,6 +68,7 @@ public class LevelSelectorCameraGUI : MonoBehaviour {
             			if(ReturnButtonContainerRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y))) {		   
 							loadMainMenu();
           				}
+          				loadSelectedLevel(touch.position);
             		}
         		}
     		}
@@ -79,6 +81,7 @@ public class LevelSelectorCameraGUI : MonoBehaviour {
 			if(ReturnButtonContainerRect.Contains(mousePos)) {		     
 				loadMainMenu();		
 			}			 
+			loadSelectedLevel(Input.mousePosition);
             
 		}
 	}
@@ -92,6 +95,20 @@ public class LevelSelectorCameraGUI : MonoBehaviour {
 			GUI.color = new Color(1f,1f,1f,0.75f);
 		// Draw return button
 		GUI.DrawTexture(ReturnButtonContainerRect, ReturnButtonTexture);		
+	}
+	
+	private void loadSelectedLevel(Vector3 screenPoint) {
+		RaycastHit hit;
+		if(Physics.Raycast(Camera.main.ScreenPointToRay(screenPoint), out hit)) {
+			LevelSelectorMenuItemBehaviour levelCube = hit.transform.GetComponent(typeof(LevelSelectorMenuItemBehaviour)) as LevelSelectorMenuItemBehaviour;
+			// a locked cube does nothing
+			if(levelCube != null && levelCube.getIsActive() && loadLevelClicked == false) {
+				loadLevelClicked = true;
+				SceneLoaderEngine loader = GameObject.FindGameObjectWithTag("LevelLoader").GetComponent(typeof(SceneLoaderEngine)) as SceneLoaderEngine;
+				loader.setLevelNameToLoad(levelCube.getLevelName());
+				Application.LoadLevel("launcher");
+			}
+		}
 	}
 	
 	private void loadMainMenu() {

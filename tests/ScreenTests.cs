@@ -108,7 +108,7 @@ public class ScreenTests : GameTest
 	}
 
 	[Fact]
-	public void LevelSelectorOpensTheCubesThatProgressUnlockedAndReturns()
+	public void LevelSelectorOpensTheLevelsThatProgressUnlockedAndReturns()
 	{
 		SettingsManager.Instance.UnlockLevel("01_01");
 		Load("menu_level_selector");
@@ -125,6 +125,21 @@ public class ScreenTests : GameTest
 		Load("menu_level_selector");
 		Key(KeyCode.Escape);
 		Assert.Equal("menu_main", Scene);
+
+		Load("menu_level_selector");
+		Click(640, 192);
+		Frames(1);
+		Assert.Equal("menu_level_selector", Scene);
+		Click(432, 192);
+		Assert.Equal("launcher", Scene);
+		Frames(1);
+		Assert.Equal("01_02", Scene);
+
+		Load("menu_level_selector");
+		Touch(0, TouchPhase.Began, 224, 192);
+		Touch(0, TouchPhase.Ended, 224, 192);
+		Frames(1);
+		Assert.Equal("01_01", Scene);
 	}
 
 	[Fact]

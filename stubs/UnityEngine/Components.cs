@@ -28,10 +28,74 @@ namespace UnityEngine
 			}
 		}
 		public static Camera mainCamera { get { return main; } }
+
+		// A perspective camera at its transform, looking along its forward, 60 degrees high.
+		private const float fieldOfView = 60f;
+
+		/// <summary>The ray from the camera through a screen point (pixels from the bottom left).</summary>
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			float tan = Mathf.Tan(fieldOfView / 2 * Mathf.Deg2Rad), aspect = Screen.width / (float)Screen.height;
+			Vector3 local = new Vector3((2 * position.x / Screen.width - 1) * tan * aspect, (2 * position.y / Screen.height - 1) * tan, 1);
+			return new Ray(transform.position, transform.rotation * local);
+		}
+
+		/// <summary>The screen point (pixels from the bottom left) of a world point; z is its depth.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			float tan = Mathf.Tan(fieldOfView / 2 * Mathf.Deg2Rad), aspect = Screen.width / (float)Screen.height;
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			return new Vector3((local.x / (local.z * tan * aspect) + 1) / 2 * Screen.width, (local.y / (local.z * tan) + 1) / 2 * Screen.height, local.z);
+		}
+	}
+
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+	}
+
+	public struct RaycastHit
+	{
+		public Transform transform { get; internal set; }
+		public float distance { get; internal set; }
+	}
+
+	public static class Physics
+	{
+		/// <summary>
+		/// The nearest BoxCollider of an active object that the ray meets; the box is the object's position
+		/// and center, plus or minus size times scale over two.
+		/// </summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			hitInfo = new RaycastHit();
+			foreach (GameObject go in EngineHost.AllObjects())
+			{
+				BoxCollider box = go.GetComponent<BoxCollider>();
+				if (box == null || !box.enabled || !go.activeInHierarchy) continue;
+				Vector3 center = go.transform.position + box.center, s = go.transform.localScale;
+				Vector3 half = new Vector3(box.size.x * s.x, box.size.y * s.y, box.size.z * s.z) / 2;
+				float near = 0f, far = float.MaxValue;
+				for (int axis = 0; axis < 3 && near <= far; axis++)
+				{
+					float o = Axis(ray.origin, axis), d = Axis(ray.direction, axis), c = Axis(center, axis), h = Axis(half, axis);
+					if (Mathf.Abs(d) < 1e-6f) { if (o < c - h || o > c + h) far = -1f; continue; }
+					float t1 = (c - h - o) / d, t2 = (c + h - o) / d;
+					near = Math.Max(near, Math.Min(t1, t2));
+					far = Math.Min(far, Math.Max(t1, t2));
+				}
+				if (near <= far && (hitInfo.transform == null || near < hitInfo.distance))
+					hitInfo = new RaycastHit { transform = go.transform, distance = near };
+			}
+			return hitInfo.transform != null;
+		}
+		private static float Axis(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
 	}
 
 	public class Collider : Component
 	{
+		public bool enabled = true;
 		public bool isTrigger;
 	}
 

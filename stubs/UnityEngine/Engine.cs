@@ -228,11 +228,16 @@ namespace UnityEngine
 			GUI.BeginFrame();
 			foreach (MonoBehaviour b in LiveBehaviours())
 				Call(b, "OnGUI", null);
+			Camera camera = Camera.main;
 			foreach (GameObject go in AllObjects())
 			{
 				Renderer renderer = go.GetComponent<Renderer>();
 				if (renderer != null && renderer.enabled && renderer.material != null && go.activeInHierarchy)
-					ScreenList.Add("renderer " + go.name + " material " + renderer.material.name);
+				{
+					Vector3 p = camera != null ? camera.WorldToScreenPoint(go.transform.position) : Vector3.zero;
+					ScreenList.Add("renderer " + go.name + " material " + renderer.material.name
+						+ (p.z > 0 ? " at (" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(Screen.height - p.y) + ")" : ""));
+				}
 				GUITexture t = go.GetComponent<GUITexture>();
 				if (t == null || !t.enabled || !go.activeInHierarchy) continue;
 				Rect r = t.GetScreenRect();
