@@ -110,7 +110,7 @@ public static class Scenes
 		Add<EraSound>(era).audioClips = new AudioClip[] {
 			Placeholder<AudioClip>("extraBonus"), Placeholder<AudioClip>("unused"), Placeholder<AudioClip>("fire"),
 			Placeholder<AudioClip>("jump"), Placeholder<AudioClip>("keyFound") };
-		Add<TrailRenderer>(era);
+		Add<TrailRenderer>(era).enabled = false;
 		FinalEndingEraAnimator ending = Add<FinalEndingEraAnimator>(era);
 		foreach (AnimationClip clip in new AnimationClip[] { controller.idleAnimation, controller.walkAnimation, controller.runAnimation,
 			controller.jumpPoseAnimation, controller.diePoseAnimation, ending.endingAnimation })
@@ -118,7 +118,7 @@ public static class Scenes
 
 		Add<SceneLoaderEngine>(Obj("SceneLoader", tag: "LevelLoader"));
 
-		GameEndingController exit = Add<GameEndingController>(Obj("ExitDoor", 0, 0, 20));
+		GameEndingController exit = Add<GameEndingController>(Volume("ExitDoor", 0, 0, 20));
 		exit.SettingsDefaultEnding.DoorLeftToAnimate = Animated("ExitDoorLeft", "open");
 		exit.SettingsDefaultEnding.DoorRightToAnimate = Animated("ExitDoorRight", "open");
 		if (number == 15)
@@ -139,6 +139,8 @@ public static class Scenes
 			Add<UniqueID>(key);
 			Obj("PathHelper", parent: key, tag: "PathFinderHelper");
 		}
+		Volume("ExtraSpeed", 4, 0, 8, "ExtraSpeed");
+		Volume("ExtraTime", -4, 0, 8, "ExtraTime");
 		Volume("Respawn", 0, -5, 0, "Respawn");
 		Volume("Floor", 0, 0, 0, "Floor");
 

@@ -150,6 +150,15 @@ public class InGameMenuHandler : MonoBehaviour
         CanPlayBackgroundSound = SettingsManager.Instance.GetBoolSettings(SettingsKeyEnum.BackgroundSoundsEnabled);
         CanPlaySoundEffect = SettingsManager.Instance.GetBoolSettings(SettingsKeyEnum.SoundEffectsEnabled);
 
+        /*Without help finding hidden objects the path helpers go*/
+        if (!SettingsManager.Instance.GetBoolSettings(SettingsKeyEnum.HelpFindingHiddenObjects))
+        {
+            foreach (GameObject pathHelper in GameObject.FindGameObjectsWithTag("PathFinderHelper"))
+            {
+                GameObject.Destroy(pathHelper);
+            }
+        }
+
         /*Create a Texture only 1 pixel by 1 pixel with a Red ARGB for the menu window's fade*/
         fadeTexture = new Texture2D(1, 1);
         fadeTexture.SetPixel(1, 1, new Color(244 / 255.0f, 121 / 255.0f, 74 / 255.0f, 64 / 255.0f));

@@ -290,6 +290,18 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 		} else if(other.tag == "Respawn") {
 			print ("Respawn");
 			isDied = true;
+		} else if(other.tag == "ExtraSpeed") {
+			GetComponent<TrailRenderer>().enabled = true;
+			SetExtraSpeed(10);
+			currentInGameMenuHandler.notifyHandlerFromExtraSpeed();
+			Destroy(other.gameObject);
+		} else if(other.tag == "ExtraTime") {
+			currentInGameMenuHandler.notifyHandlerFromExtraTime(10);
+			Destroy(other.gameObject);
+		} else if(other.GetComponent(typeof(UniqueID)) != null) {
+			// The key stays until the exit door takes it; its collider goes off so it counts once.
+			currentInGameMenuHandler.findObject(((UniqueID)other.GetComponent(typeof(UniqueID))).GetID(), other.gameObject);
+			other.enabled = false;
 		}
 	}
 	

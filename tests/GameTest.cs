@@ -49,13 +49,12 @@ public abstract class GameTest : IDisposable
 	protected static string Scene { get { return Application.loadedLevelName; } }
 	protected static bool Shows(string text) { return EngineHost.ScreenList.Any(line => line.Contains(text)); }
 
-	/// <summary>Finds the three keys of the level through the menu handler, as a key pickup would.</summary>
+	/// <summary>Era walks into the three keys of the level.</summary>
 	protected static InGameMenuHandler FindAllKeys()
 	{
-		InGameMenuHandler menu = Get<InGameMenuHandler>("Main Camera");
 		for (int i = 1; i <= 3; i++)
-			menu.findObject(Get<UniqueID>("Key" + i).GetID(), Find("Key" + i));
-		return menu;
+			Trigger("Key" + i, "Era");
+		return Get<InGameMenuHandler>("Main Camera");
 	}
 
 	/// <summary>Finds the keys, walks into the exit door and waits for the round-complete menu.</summary>

@@ -279,30 +279,32 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void SpeedAndTimeBoostsLastTheirTime()
+	public void SpeedAndTimeBoostsArePickedUpAndLastTheirTime()
 	{
 		Load("01_01");
 		Frames(1);
 		ThirdPersonControllerAdvanced controller = Get<ThirdPersonControllerAdvanced>("Era");
 		InGameMenuHandler menu = Get<InGameMenuHandler>("Main Camera");
 		TrailRenderer trail = Get<TrailRenderer>("Era");
-		controller.SetExtraSpeed(2);
-		menu.notifyHandlerFromExtraSpeed();
+		Trigger("ExtraSpeed", "Era");
 		Frames(1);
 		Assert.Equal(5f, controller.walkSpeed);
+		Assert.True(trail.enabled);
+		Assert.True(Find("ExtraSpeed") == null);
 		Assert.Contains("[sound] extraBonus", Printed);
 		Assert.True(Shows("texture extraSpeedTexture"));
-		Wait(2);
+		Wait(10);
 		Assert.Equal(2f, controller.walkSpeed);
 		Assert.False(trail.enabled);
 
+		Wait(79);
+		Trigger("ExtraTime", "Era");
+		Frames(1);
+		Assert.True(Find("ExtraTime") == null);
+		Assert.True(Shows("texture guiTextureCurrentTimeSlider (92, 7, 148.9, 21)"));
 		menu.notifyHandlerFromExtraTime(100);
 		Frames(1);
 		Assert.True(Shows("texture guiTextureCurrentTimeSlider (92, 7, 246, 21)"));
-		Wait(90);
-		menu.notifyHandlerFromExtraTime(10);
-		Frames(1);
-		Assert.True(Shows("texture guiTextureCurrentTimeSlider (92, 7, 147.6, 21)"));
 	}
 
 	[Fact]

@@ -62,6 +62,22 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void AKeyMetTwiceCountsOnceAndPathHelpersGoWithoutHelpFinding()
+	{
+		Load("01_01");
+		Frames(1);
+		Trigger("Key1", "Era");
+		Trigger("Key1", "Era");
+		Assert.Equal(1, Get<InGameMenuHandler>("Main Camera").getFoundedChests());
+		Assert.True(Find("Key2/PathHelper") != null);
+
+		SettingsManager.Instance.SaveSetting(SettingsKeyEnum.HelpFindingHiddenObjects, false);
+		Load("01_01");
+		Frames(1);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("PathFinderHelper"));
+	}
+
+	[Fact]
 	public void JoystickForceFollowsItsCurveAndStopsAtTheRim()
 	{
 		Load("01_01");

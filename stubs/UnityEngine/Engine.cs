@@ -288,10 +288,13 @@ namespace UnityEngine
 		/// <summary>
 		/// Objects a and b meet: message (OnTriggerEnter, OnTriggerStay, OnTriggerExit) goes to the scripts of
 		/// each with the other's collider, after the Start of scripts that have not started, as physics does.
+		/// Only objects that both have an enabled collider meet.
 		/// </summary>
 		public static void Meet(string message, GameObject a, GameObject b)
 		{
 			StartNew(LiveBehaviours());
+			Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
+			if (ca == null || !ca.enabled || cb == null || !cb.enabled) return;
 			a.SendMessage(message, b.GetComponent(typeof(Collider)), SendMessageOptions.DontRequireReceiver);
 			b.SendMessage(message, a.GetComponent(typeof(Collider)), SendMessageOptions.DontRequireReceiver);
 		}
