@@ -51,14 +51,14 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		public Vector3 origin, direction;
+		internal Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 	}
 
 	public struct RaycastHit
 	{
 		public Transform transform { get; internal set; }
-		public float distance { get; internal set; }
+		internal float distance;
 	}
 
 	public static class Physics

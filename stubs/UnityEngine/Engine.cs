@@ -295,8 +295,8 @@ namespace UnityEngine
 			StartNew(LiveBehaviours());
 			Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
 			if (ca == null || !ca.enabled || cb == null || !cb.enabled) return;
-			a.SendMessage(message, b.GetComponent(typeof(Collider)), SendMessageOptions.DontRequireReceiver);
-			b.SendMessage(message, a.GetComponent(typeof(Collider)), SendMessageOptions.DontRequireReceiver);
+			a.SendMessage(message, cb, SendMessageOptions.DontRequireReceiver);
+			b.SendMessage(message, ca, SendMessageOptions.DontRequireReceiver);
 		}
 
 		/// <summary>Objects a and b collide: OnCollisionEnter goes to each with a contact on the other.</summary>
