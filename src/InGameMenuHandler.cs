@@ -239,8 +239,6 @@ public class InGameMenuHandler : MonoBehaviour
 
         currentScore = ScoreHandler.Instance.GetHighScoreForLevel(currentLevelName);
 
-        GUI.Label(HUDRoundCompletedRectHighScoreSecond, currentScore.CurrentScore.ToString(), highScoreEndingContentTextStyle);
-
         // menuOffsetX is still 0 when Start runs, so these end-screen positions are fixed and do
         // not slide with the menu. For example, a 1280-wide screen gives 320 + 480 - 128 = 672 for
         // the main image and 736 for the score lines, which centres them in the area right of the

@@ -252,10 +252,12 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 
 	private void die()
 	{
-		if (_animation && !isAlreadyDead) 
+		if (!isAlreadyDeadAndAnimPlayed) 
 		{
-			_animation.CrossFade(diePoseAnimation.name);
-			StartCoroutine(WaitThenDoThings (_animation[diePoseAnimation.name].length));
+			isAlreadyDeadAndAnimPlayed = true;
+			if (_animation)
+				_animation.CrossFade(diePoseAnimation.name);
+			StartCoroutine(WaitThenDoThings (_animation ? _animation[diePoseAnimation.name].length : 0));
 		}
 	}
 
@@ -342,6 +344,8 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 		// Target direction relative to the camera
 		targetDirection = h_j * right + v_j * forward;
 	
+		// Grounded controls: in the air, speed, direction and the jumping state are kept until landing.
+		if (IsGrounded()) {
 			// Lock camera for short period when transitioning moving & standing still
 			lockCameraTimer += Time.deltaTime;
 			// The timer restarts whenever the character starts or stops moving.
@@ -396,8 +400,8 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 				_characterState = CharacterState.Walking;
 			}
 			
-		// Small leftover speeds snap to zero; from zero, Lerp ramps up again on the next frame.
-		if (moveSpeed <= 0.1 && moveSpeed != 0) {
+		// Small leftover speeds snap to zero while slowing down; from zero, Lerp ramps up again.
+		if (moveSpeed <= 0.1 && moveSpeed != 0 && targetSpeed < moveSpeed) {
 			moveSpeed = 0;	
 		} else {
 			// Each frame closes speedSmoothing * deltaTime of the gap: 10 * 0.016 is 16 percent.
@@ -407,6 +411,7 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 			// Reset walk time start when we slow down
 			if(moveSpeed < walkSpeed * 0.3f)
 				walkTimeStart = Time.time;
+		}
   }
 	
 
@@ -487,7 +492,7 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
   void ApplyJumping()
   {
     // Prevent jumping too fast after each other
-    if (IsGrounded() && Time.time < lastJumpButtonTime + jumpTimeout)
+    if (canJump && IsGrounded() && Time.time < lastJumpButtonTime + jumpTimeout)
     {
       verticalSpeed = CalculateJumpVerticalSpeed(jumpHeight);
       SendMessage("DidJump", SendMessageOptions.DontRequireReceiver);

@@ -13,11 +13,15 @@ public class LevelTests : GameTest
 	{
 		Load("01_01");
 		Frames(1);
+		Assert.Contains("[sound] Main Camera plays levelMusic", Printed);
 		Transform era = Find("Era").transform;
+		EngineHost.SetAxis("Horizontal", 0.2f);
+		Wait(1);
+		Assert.True(era.position.x > 0.2f);
 		EngineHost.SetAxis("Horizontal", 1);
 		Wait(1);
 		EngineHost.SetAxis("Horizontal", 0);
-		Assert.True(era.position.x > 0.5f);
+		Assert.True(era.position.x > 1f);
 
 		Touch(1, TouchPhase.Began, 200, 400);
 		Touch(1, TouchPhase.Moved, 200, 300);
@@ -29,6 +33,13 @@ public class LevelTests : GameTest
 		Frames(5);
 		Assert.Contains("[sound] jump", Printed);
 		Assert.True(era.position.y > 0);
+		Assert.Equal("jumpPoseAnimation", Get<Animation>("Era").playing);
+		Touch(0, TouchPhase.Ended, 1152, 640);
+		Wait(1);
+		Get<ThirdPersonControllerAdvanced>("Era").canJump = false;
+		Touch(0, TouchPhase.Began, 1152, 640);
+		Frames(5);
+		Assert.Equal(0f, era.position.y);
 		Touch(0, TouchPhase.Ended, 1152, 640);
 		Touch(2, TouchPhase.Began, 960, 640);
 		Assert.Contains("[sound] fire", Printed);
@@ -139,6 +150,14 @@ public class LevelTests : GameTest
 		Wait(1.2f);
 		Assert.True(Shows("texture diedTextTexture"));
 		Assert.False(Shows("texture timeUpTexture"));
+
+		// Without a death clip the died menu comes at once.
+		Load("01_01");
+		Get<ThirdPersonControllerAdvanced>("Era").diePoseAnimation = null;
+		Frames(1);
+		Trigger("Respawn", "Era");
+		Frames(2);
+		Assert.True(Shows("texture diedTextTexture"));
 	}
 
 	[Fact]

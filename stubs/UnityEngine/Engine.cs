@@ -226,8 +226,10 @@ namespace UnityEngine
 
 			ScreenList = new List<string>();
 			GUI.BeginFrame();
+			GUI.inOnGUI = true;
 			foreach (MonoBehaviour b in LiveBehaviours())
 				Call(b, "OnGUI", null);
+			GUI.inOnGUI = false;
 			Camera camera = Camera.main;
 			foreach (GameObject go in AllObjects())
 			{

@@ -35,6 +35,7 @@ namespace UnityEngine
 
 		internal static int focused = -1;
 		internal static int controlId;
+		internal static bool inOnGUI;
 
 		internal static void BeginFrame()
 		{
@@ -44,6 +45,7 @@ namespace UnityEngine
 
 		internal static void Add(string kind, string what, Rect rect)
 		{
+			if (!inOnGUI) throw new ArgumentException("You can only call GUI functions from inside OnGUI.");
 			EngineHost.ScreenList.Add(kind + " " + what + " " + rect + " alpha " + color.a.ToString("0.##"));
 		}
 
