@@ -419,9 +419,7 @@ public class AAJoyStickController : MonoBehaviour
 				// only left side of the screen can control joystick
 				if(disableJoystickArea.Contains(touch.position))
 				{
-					// Returning ends the whole method, so later touches and the reset check at the
-					// end are skipped this frame.
-					return;
+					continue;
 				}
 				// Touch on button	
 				if (isHitOnRect && lastFingerId == -1) 
@@ -460,8 +458,8 @@ public class AAJoyStickController : MonoBehaviour
 				}
 			}
 
-			// A frame with touches but none claimed or owned inside the area resets the stick.
-			if (hasTouchOnButton == false) {
+			// A frame with touches but none claimed or owned inside the area resets the stick once.
+			if (hasTouchOnButton == false && lastFingerId != -1) {
 				Reset ();
 				isResetPreviously = true;
 			}

@@ -99,6 +99,15 @@ public class RuleTests : GameTest
 		Touch(0, TouchPhase.Ended, 456, 400);
 		Frames(1);
 		Assert.Equal(0f, joyStick.outputForce);
+
+		// A finger resting on the jump pad leaves the stick to the other finger.
+		Touch(0, TouchPhase.Began, 200, 400);
+		Touch(1, TouchPhase.Began, 1152, 640);
+		Touch(0, TouchPhase.Moved, 456, 400);
+		Assert.Equal(1f, joyStick.outputForce);
+		Touch(0, TouchPhase.Ended, 456, 400);
+		Frames(1);
+		Assert.Equal(0f, joyStick.outputForce);
 	}
 
 	[Fact]
