@@ -178,7 +178,7 @@ public class SettingsGUI : MonoBehaviour
 			ReturnButtonNS);
 		
 		// load a scaled text to be used to label the settings values
-		Font settingsTextFont = (Font) Resources.Load("Fonts/Cookies_Middle.ttf");
+		Font settingsTextFont = (Font) Resources.Load("Fonts/Cookies_Middle");
 		
 		// initialize values label text style
 		settingsLabelStyle = new GUIStyle();
@@ -195,6 +195,11 @@ public class SettingsGUI : MonoBehaviour
 		// calulcate text label positions
 		 BeginPosXForSettingLabels = Mathf.RoundToInt(Screen.width/8);
 		
+		// take the spaces between labels to the current aspect
+		SettingsLabelFirstTopPadding = SettingsLabelFirstTopPadding * targetAspect;
+		// These fields are multiplied in place, so each further pass through Start scales them again.
+		SettingsLabelNormalTopPadding = SettingsLabelNormalTopPadding * targetAspect;
+		
 		// calculate labels position and size
 		enableBackgroundSoundLabelRect = new Rect(BeginPosXForSettingLabels,
 												  HeaderTextTopPadding + headerTextNH + SettingsLabelFirstTopPadding,												
@@ -202,7 +207,7 @@ public class SettingsGUI : MonoBehaviour
 												  CHKButtonNW);
 
 		// Each row starts one checkbox height plus the row padding below the previous row, so the
-		// six rows form a fixed-pitch column. At 1.5 with padding 10, the pitch is 75 + 10 = 85.
+		// six rows form a fixed-pitch column. At 1.5 with padding 10, the pitch is 75 + 15 = 90.
 		enableSoundEffectsLabelRect = new Rect(BeginPosXForSettingLabels,
 											   enableBackgroundSoundLabelRect.y+SettingsLabelNormalTopPadding+CHKButtonNW,												
 											   550.0f*targetAspect,
@@ -258,12 +263,6 @@ public class SettingsGUI : MonoBehaviour
 		                                    enableExtraGraphics.y,
 		                                    CHKButtonNW,
 		                                    CHKButtonNW);
-		
-		// take the spaces between labels to the current aspect
-		SettingsLabelFirstTopPadding = SettingsLabelFirstTopPadding * targetAspect;
-		// The rects above were built from the values as they were before this point. These fields
-		// are multiplied in place, so each further pass through Start scales them again.
-		SettingsLabelNormalTopPadding = SettingsLabelNormalTopPadding * targetAspect;
 		
 
 		// setup backgourd effect rect
@@ -490,10 +489,9 @@ public class SettingsGUI : MonoBehaviour
 					{
 						// leave Setting so save setting as Saving system checks auto
 						clickLoadMainMenu();
+						// clear touch ID; a touch ending anywhere else is left to the checkboxes below.
+						touchFingerID = -1;
 					}
-					
-					// clear touch ID even if it's wrong as any chosen ended.
-					touchFingerID = -1;
 				}
 				
 				// check if touch ended or cancelled

@@ -58,6 +58,12 @@ public class ScreenTests : GameTest
 		Assert.False(SettingsManager.Instance.GetBoolSettings(SettingsKeyEnum.HelpFindingHiddenObjects));
 		Assert.True(SettingsManager.Instance.GetBoolSettings(SettingsKeyEnum.EnableAntiAliasing));
 		Assert.False(SettingsManager.Instance.GetBoolSettings(SettingsKeyEnum.EnableExtraGraphics));
+		Assert.True(Shows("label \"Sound Effects\" font Cookies_Middle"));
+
+		Wait(2);
+		Touch(0, TouchPhase.Began, 745, 388);
+		Touch(0, TouchPhase.Ended, 745, 388);
+		Assert.True(SettingsManager.Instance.GetBoolSettings(SettingsKeyEnum.SoundEffectsEnabled));
 
 		Wait(0.3f);
 		Click(745, 448);

@@ -134,7 +134,8 @@ namespace UnityEngine
 			foreach (string found in Directory.GetFiles(dir))
 			{
 				if (Path.GetFileNameWithoutExtension(found) != file) continue;
-				Object asset = (Object)Activator.CreateInstance(systemTypeInstance == typeof(Object) ? typeof(Material) : systemTypeInstance, true);
+				Type type = systemTypeInstance != typeof(Object) ? systemTypeInstance : Path.GetExtension(found) == ".ttf" ? typeof(Font) : typeof(Material);
+				Object asset = (Object)Activator.CreateInstance(type, true);
 				asset.name = file;
 				return asset;
 			}

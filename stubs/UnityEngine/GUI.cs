@@ -62,7 +62,7 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
-			Add("label", "\"" + text.Replace("\n", "\\n") + "\"", position);
+			Add("label", "\"" + text.Replace("\n", "\\n") + "\"" + (style.font != null ? " font " + style.font.name : ""), position);
 		}
 	}
 
