@@ -104,6 +104,7 @@ public class Demo : MonoBehaviour
 		yield return null;
 		tex.Apply();
 		byte[] bytes = tex.EncodeToPNG();
+		Destroy(tex);
 
 		FacebookUnityPlugin.PostPhoto(bytes);
 	}

@@ -13,7 +13,9 @@ public class Explosion3 : MonoBehaviour
 	{
 		gameObject.name = "FxExplo" + Time.frameCount;
 		FxName = gameObject.name;
-		GO = GameObject.Find(FxName + "/ExploLight");
+		// Two explosions of one frame share the name, so the light is looked up among its own children.
+		Transform exploLight = transform.Find("ExploLight");
+		GO = exploLight != null ? exploLight.gameObject : null;
 	}
 	
 	public void Update()

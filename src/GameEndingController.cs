@@ -38,6 +38,7 @@ public class GameEndingController : MonoBehaviour {
 	public EndingControllerSettingsNormalEnding SettingsDefaultEnding;
 	public EndingControllerSettingStoryEnding SettingsStoryEnding;
 	private bool _areDebugChangesSet;
+	private bool _isEndingStarted;
 	// Use this for initialization
 	
 	void Start () 
@@ -47,10 +48,11 @@ public class GameEndingController : MonoBehaviour {
 	}
 	void OnTriggerEnter(Collider coll)
 	{
-		// The level ends only when the found chest count equals RequiredChests exactly.
+		// The level ends only when the found chest count equals RequiredChests exactly, and only once.
 		if(coll.tag == "Player")
-			if(currentCameraGameHandler.getFoundedChests() == currentCameraGameHandler.RequiredChests)
+			if(currentCameraGameHandler.getFoundedChests() == currentCameraGameHandler.RequiredChests && !_isEndingStarted)
 			{
+				_isEndingStarted = true;
 				if(!IsFinalLevelGroupEnding)
 				{
 					animateDefaultEndingObjects();

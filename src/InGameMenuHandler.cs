@@ -316,9 +316,9 @@ public class InGameMenuHandler : MonoBehaviour
 
         if (!isEnabled) return;
 
-        // Once the player has died or the round is complete, the pause key is ignored, so the end
-        // menu cannot be dismissed with it.
-        if (!isDied && !isRoundCompleted)
+        // Once the player has died, the time is up or the round is complete, the pause key is
+        // ignored, so the end menu cannot be dismissed with it.
+        if (!isDied && !isRoundCompleted && !isTimeUp)
         {
             if (Input.GetKeyDown(KeyCode.Escape) || (Input.GetKeyDown(KeyCode.Joystick1Button7)) || ((Input.GetKeyDown(KeyCode.Q))))
             {
@@ -394,8 +394,8 @@ public class InGameMenuHandler : MonoBehaviour
         /*Follow the game time*/
         if (!isPaused)
         {
-            // The clock advances by Time.time deltas. Time.time stops advancing while timeScale is
-            // 0, so no time accrues once the pause menu has fully slid in.
+            // The clock advances by Time.time deltas. Resuming restarts it from the current time
+            // (ResetMenuAnimation), so no time accrues while paused.
             currentEllapsedSeconds = currentEllapsedSeconds + (Time.time - lastRecordedSecond);
             lastRecordedSecond = Time.time;
             // The bar shrinks linearly. With 180 seconds and a 246-pixel width, the scale is about
@@ -403,9 +403,8 @@ public class InGameMenuHandler : MonoBehaviour
             currentTimeWidth = (secondsForTheLevel - (currentEllapsedSeconds)) * currentTimeWidthScale;
             if (currentEllapsedSeconds >= secondsForTheLevel)
             {
-                // The block time is only set here if nothing else has set it yet, so an earlier
-                // death or pause keeps its own one-second window.
-                if (this.blockUserInputStartTime == 0) this.blockUserInputStartTime = Time.realtimeSinceStartup;
+                // The time-up menu gets its own one-second input block.
+                this.blockUserInputStartTime = Time.realtimeSinceStartup;
                 isPaused = true;
                 isTimeUp = true;
                 eraJoyStick.enabled = false;
@@ -680,6 +679,7 @@ public class InGameMenuHandler : MonoBehaviour
         menuAnimationBegun = false;
         menuOffsetX = 0;
         Time.timeScale = 1;
+        lastRecordedSecond = Time.time;
     }
 
     /// <summary>
@@ -820,8 +820,7 @@ public class InGameMenuHandler : MonoBehaviour
 
         GUI.Label(new Rect(Screen.width - 60, 10, 50, 30), "Global Rank: #" + this.current_rank_string, highScoreTextStyle);
         GUI.Label(new Rect(Screen.width - 60, 30, 50, 30), highScoreDisplayHelperString, highScoreTextStyle);
-        // The label shows a fixed "/ 3" and does not read RequiredChests.
-        GUI.Label(new Rect(Screen.width - 60, 50, 50, 30), "Founded Keys: " + foundedChestsCount + " / 3", foundedItemsStyle);
+        GUI.Label(new Rect(Screen.width - 60, 50, 50, 30), "Founded Keys: " + foundedChestsCount + " / " + RequiredChests, foundedItemsStyle);
 
 
         AnimateChestFound();
@@ -1015,8 +1014,9 @@ public class InGameMenuHandler : MonoBehaviour
             yield return null;
         }
         // This converts the server's reply into the rank after saving the score. Only a positive
-        // value replaces the displayed rank.
-        int _Rank = int.Parse(stream.text);
+        // value replaces the displayed rank; a non-numeric reply leaves it as it is.
+        int _Rank = 0;
+        int.TryParse(stream.text, out _Rank);
         if (_Rank > 0)
         {
             this.current_rank_string = _Rank.ToString();

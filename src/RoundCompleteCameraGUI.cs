@@ -138,7 +138,7 @@ public class RoundCompleteCameraGUI : MonoBehaviour
 		
 			mousePos= new Vector2(Input.mousePosition.x, (Screen.height-Input.mousePosition.y));
 			
-			if(buttonContinueDefaultRect.Contains(mousePos)) {
+			if(buttonContinueDefaultRect.Contains(mousePos) && (levelLoadedAt+2) < Time.time) {
 							clicContinue();								
 			}
 		}

@@ -21,7 +21,7 @@ public class UniqueID : MonoBehaviour
 		
 		for(int i = 0; i < 16; i++)
 		{
-			Codes[i] =	(byte)Random.Range(0, 255);
+			Codes[i] =	(byte)Random.Range(0, 256);
 			// Each byte gives two uppercase hex digits, so IDs are 32 characters.
 			code+= Codes[i].ToString("X").PadLeft(2, '0');
 			

@@ -171,7 +171,7 @@ public class ScreenTests : GameTest
 	public void RoundCompleteScreenContinuesOrGoesBackToTheMenu()
 	{
 		Load("round_complete");
-		Frames(1);
+		Wait(2.1f);
 		Click(640, 400);
 		Assert.Equal("01_02", Scene);
 

@@ -411,9 +411,9 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (ReferenceEquals(go, null))
 			{
-				Component c = (Component)obj;
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
+				obj.destroyed = true;
+				Component c = obj as Component;
+				if (c != null) c.gameObject.components.Remove(c);
 				return;
 			}
 			if (go.destroyed) return;
