@@ -41,7 +41,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The screen point (pixels from the bottom left) of a world point; z is its depth.</summary>
-		public Vector3 WorldToScreenPoint(Vector3 position)
+		internal Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			float tan = Mathf.Tan(fieldOfView / 2 * Mathf.Deg2Rad), aspect = Screen.width / (float)Screen.height;
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
@@ -231,7 +231,7 @@ namespace UnityEngine
 		public Rect pixelInset;
 
 		/// <summary>The rect on the screen, from the bottom left.</summary>
-		public Rect GetScreenRect()
+		internal Rect GetScreenRect()
 		{
 			Vector3 p = transform.position, s = transform.localScale;
 			float w = s.x * Screen.width, h = s.y * Screen.height;

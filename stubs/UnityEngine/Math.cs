@@ -34,8 +34,8 @@ namespace UnityEngine
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
-		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+		internal static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+		internal static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 
 		/// <summary>
 		/// Turns current towards target by at most maxRadiansDelta and changes its length by at most
@@ -73,7 +73,7 @@ namespace UnityEngine
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		internal static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			double half = angle * Mathf.Deg2Rad / 2;
 			Vector3 a = axis.normalized * (float)Math.Sin(half);
@@ -83,11 +83,11 @@ namespace UnityEngine
 		/// <summary>
 		/// Euler angles in degrees, applied z, then x, then y, as Unity does.
 		/// </summary>
-		public static Quaternion Euler(Vector3 euler)
+		internal static Quaternion Euler(Vector3 euler)
 		{
 			return AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, new Vector3(1, 0, 0)) * AngleAxis(euler.z, Vector3.forward);
 		}
-		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
+		internal static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
 
 		public Vector3 eulerAngles
 		{
@@ -112,7 +112,7 @@ namespace UnityEngine
 			return Euler(pitch, yaw, 0);
 		}
 
-		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+		internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
@@ -144,13 +144,13 @@ namespace UnityEngine
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-		public static Color white { get { return new Color(1, 1, 1, 1); } }
+		internal static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 	}
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
+		internal const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
@@ -159,7 +159,7 @@ namespace UnityEngine
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Tan(float f) { return (float)Math.Tan(f); }
+		internal static float Tan(float f) { return (float)Math.Tan(f); }
 		public static float Exp(float f) { return (float)Math.Exp(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }

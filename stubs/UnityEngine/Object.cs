@@ -80,7 +80,7 @@ namespace UnityEngine
 		}
 
 		public bool activeSelf { get { return active; } }
-		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		internal bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		internal bool inScene { get { return transform.root.gameObject.registered; } }
 
 		public void SetActive(bool value)
@@ -302,7 +302,7 @@ namespace UnityEngine
 		}
 		internal void SetParentLocal(Transform p) { _parent = p; p.children.Add(this); }
 
-		public Transform root { get { return _parent == null ? this : _parent.root; } }
+		internal Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
