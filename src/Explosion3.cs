@@ -4,7 +4,7 @@ public class Explosion3 : MonoBehaviour
 {
 	public float TimeToWaitToDestroy = 5.0f;
 	private string FxName; // name of instanced prefab
-	private GameObject GO;
+	private GameObject exploLightObject;
 	
 	/// <summary>
 	/// This runs in Awake so the name and light lookup are ready before the first Update.
@@ -15,15 +15,15 @@ public class Explosion3 : MonoBehaviour
 		FxName = gameObject.name;
 		// Two explosions of one frame share the name, so the light is looked up among its own children.
 		Transform exploLight = transform.Find("ExploLight");
-		GO = exploLight != null ? exploLight.gameObject : null;
+		exploLightObject = exploLight != null ? exploLight.gameObject : null;
 	}
 	
 	public void Update()
 	{
 		// If there is no ExploLight child, only the timed removal happens.
-		if (GO != null && GO.light != null)
+		if (exploLightObject != null && exploLightObject.light != null)
 		{
-			GO.light.range -= 6.5F*Time.deltaTime;
+			exploLightObject.light.range -= 6.5F*Time.deltaTime;
 		}		
 		// The delay comes from the public field, 5 seconds unless set in the Inspector.
 		Destroy(gameObject, TimeToWaitToDestroy);

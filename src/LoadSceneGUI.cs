@@ -13,12 +13,12 @@ public class LoadSceneGUI : MonoBehaviour {
 	/// Native pixel size of the picture drawn above the bricks, used to keep its proportions when
 	/// it is scaled.
 	/// </summary>
-	private const float yoshi_picture_original_w= 562f;
-	private const float yoshi_picture_original_h= 477f;
+	private const float era_picture_original_w= 562f;
+	private const float era_picture_original_h= 477f;
 	
 	private Vector2 pivotPoint;
 	
-	private float EraPicW;	// yoshi_picture.w == 562px, 477px
+	private float EraPicW;	// era_picture.w == 562px, 477px
 	private float EraPicH;
 	
 	private float EraPicPosX;
@@ -57,7 +57,7 @@ public class LoadSceneGUI : MonoBehaviour {
 		EraPicPosX= (Screen.width/2) - (EraPicW/2);
 		// Height follows the width to keep the 562:477 shape, e.g. screen width 1280 gives width
 		// 426 and height of about 361.6.
-		EraPicH= yoshi_picture_original_h * (EraPicW/yoshi_picture_original_w);
+		EraPicH= era_picture_original_h * (EraPicW/era_picture_original_w);
 		// Sits the picture right on top of the brick strip.
 		EraPicPosY= Screen.height-EraPicH-brickBoxH;
 		

@@ -257,7 +257,7 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 			isAlreadyDeadAndAnimPlayed = true;
 			if (_animation)
 				_animation.CrossFade(diePoseAnimation.name);
-			StartCoroutine(WaitThenDoThings (_animation ? _animation[diePoseAnimation.name].length : 0));
+			StartCoroutine(WaitThenSetDied (_animation ? _animation[diePoseAnimation.name].length : 0));
 		}
 	}
 
@@ -265,7 +265,7 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 	private CameraFade currentFadeController;
 	
 	
-	private IEnumerator WaitThenDoThings(float time) {
+	private IEnumerator WaitThenSetDied(float time) {
 		yield return new WaitForSeconds(time); //so we go back to the menu and the player can keep playing on the last checkpoint
 
 		isAlreadyDead = true;
