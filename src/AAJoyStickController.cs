@@ -414,7 +414,7 @@ public class AAJoyStickController : MonoBehaviour
 				// The offset applies only to the output position; hit tests use the raw touch
 				// position.
 				touchPositionFinger = touch.position - touchOffset; 
-				isHitOnRect = areaAvailable.Contains (touch.position)==true;
+				isHitOnRect = areaAvailable.Contains (touch.position);
 
 				// only left side of the screen can control joystick
 				if(disableJoystickArea.Contains(touch.position))

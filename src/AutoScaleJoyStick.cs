@@ -11,7 +11,7 @@ public class AutoScaleJoyStick : MonoBehaviour {
 		// about 0.169; the height is untouched.
 		float orgScale = transform.localScale.x;
 		// Multiplying by 1f makes this a float division instead of an integer one.
-		float orgAspectRatio = Screen.width * 1f / Screen.height * 1f;
+		float orgAspectRatio = Screen.width * 1f / Screen.height;
 		float scaleAspectRatio = defaultAspectRatio/ orgAspectRatio;
 		float scaleDelta = orgScale * scaleAspectRatio;
 		

@@ -43,7 +43,7 @@ public class GameEndingController : MonoBehaviour {
 	
 	void Start () 
 	{	
-		currentCameraGameHandler = Camera.main.GetComponent(typeof(InGameMenuHandler)) as InGameMenuHandler;;
+		currentCameraGameHandler = Camera.main.GetComponent(typeof(InGameMenuHandler)) as InGameMenuHandler;
 		
 	}
 	void OnTriggerEnter(Collider coll)

@@ -82,8 +82,8 @@ public class HowToPlayGUI : MonoBehaviour {
 	/// </summary>
 	void Awake () {
 		
-		float scaleX = (float)Screen.width / (float)menuBackgroundOW;
-		float scaleY = (float)Screen.height / (float)menuBackgroundOH;
+		float scaleX = (float)Screen.width / menuBackgroundOW;
+		float scaleY = (float)Screen.height / menuBackgroundOH;
 		
 		if(scaleX > scaleY) {
 			targetAspect = scaleX;

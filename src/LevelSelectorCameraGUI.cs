@@ -37,14 +37,14 @@ public class LevelSelectorCameraGUI : MonoBehaviour {
 	void Start () {
 		
 		// calc the required sizes
-		t_TitleTexturePosX = (int) (Screen.width/2 - t_TitleTextureWidth/2);
+		t_TitleTexturePosX = Screen.width/2 - t_TitleTextureWidth/2;
 		// The title's Y position is never set, so it stays 0 and the title sits at the top edge.
 		titleContainerRect = new Rect(t_TitleTexturePosX, t_TitleTexturePosY, t_TitleTextureWidth, t_TitleTextureHeight);
 		
 		// Anchors the 75x75 return button to the bottom-right corner; on 1280x800 with 15px
 		// padding it lands at (1190, 710).
-		t_ReturnButtonPosX = (int) (Screen.width - t_ReturnBtnTextureWidth - ReturnButtonPaddingRight);
-		t_ReturnButtonPosY = (int) (Screen.height - t_ReturnBtnTextureHeight - ReturnButtonPaddingBottom);
+		t_ReturnButtonPosX = Screen.width - t_ReturnBtnTextureWidth - ReturnButtonPaddingRight;
+		t_ReturnButtonPosY = Screen.height - t_ReturnBtnTextureHeight - ReturnButtonPaddingBottom;
 		
 		ReturnButtonContainerRect = new Rect(t_ReturnButtonPosX, t_ReturnButtonPosY, t_ReturnBtnTextureWidth, t_ReturnBtnTextureHeight);	
 		

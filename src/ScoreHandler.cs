@@ -76,8 +76,8 @@ public class ScoreHandler {
 	
 	private ScoreHandler()
 	{
-		levelHighScores = new ArrayList();;
-		levelNames = new ArrayList();;
+		levelHighScores = new ArrayList();
+		levelNames = new ArrayList();
 		
 		// Only these names are cached; a score saved under another name reaches PlayerPrefs but
 		// GetHighScoreForLevel never returns it.

@@ -155,7 +155,7 @@ public class SettingsManager
 		IsAndroid = "True";
 		#endif
 		
-		return FensaDexHostURL + "?Action=AddScore&UserID=" + GetPlayerID() + "&LevelName=" + LevelName + "&Android=" + IsAndroid + "&Score=" + Score;;
+		return FensaDexHostURL + "?Action=AddScore&UserID=" + GetPlayerID() + "&LevelName=" + LevelName + "&Android=" + IsAndroid + "&Score=" + Score;
 	}
 	
 	public GameVersion GetCurrentGameVersion()
