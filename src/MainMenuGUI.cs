@@ -152,13 +152,13 @@ public class MainMenuGUI : MonoBehaviour {
 		
 		// buttons
 		GUI.DrawTexture(new Rect(buttonPlayPosX, buttonPlayPosY, buttonPlayNW, buttonPlayNH), ButtonPlayTexture);
-		GUI.DrawTexture(new Rect(buttonExitDefaultRect.x, buttonExitDefaultRect.y, buttonExitDefaultRect.width, buttonExitDefaultRect.height), ButtonExitTexture);
+		GUI.DrawTexture(buttonExitDefaultRect, ButtonExitTexture);
 		// Settings, movie and how-to draw at 75% alpha; the color then carries over into the title
 		// and play button on the next frame.
 		GUI.color = new Color(1f,1f,1f,0.75f);
-		GUI.DrawTexture(new Rect(buttonSettingsDefaultRect.x, buttonSettingsDefaultRect.y, buttonSettingsDefaultRect.width, buttonSettingsDefaultRect.height), ButtonSettingsTexture);
-		GUI.DrawTexture(new Rect(buttonMovieDefaultRect.x, buttonMovieDefaultRect.y, buttonMovieDefaultRect.width, buttonMovieDefaultRect.height), ButtonMovieTexture);		
-		GUI.DrawTexture(new Rect(buttonHowToDefaultRect.x, buttonHowToDefaultRect.y, buttonHowToDefaultRect.width, buttonHowToDefaultRect.height), ButtonHowToTexture);
+		GUI.DrawTexture(buttonSettingsDefaultRect, ButtonSettingsTexture);
+		GUI.DrawTexture(buttonMovieDefaultRect, ButtonMovieTexture);		
+		GUI.DrawTexture(buttonHowToDefaultRect, ButtonHowToTexture);
 	}
 	
 	void Update() {

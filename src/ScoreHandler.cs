@@ -111,8 +111,7 @@ public class ScoreHandler {
 	private int GetHighScoreDataForLevel(string levelName)
 	{
 		// A level with no stored value reads as 0.
-		int score = PlayerPrefs.GetInt(highScorePrefPrefix +levelName,0);
-		return score;
+		return PlayerPrefs.GetInt(highScorePrefPrefix +levelName,0);
 	}
 	
 	public ScoreObject GetHighScoreForLevel(string levelName)
